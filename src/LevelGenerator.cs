@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PolyAndCode.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
