@@ -70,7 +70,6 @@ public class GameTests
     [Fact]
     public void Coins_BobAndAreGatheredOnce_ThenComeBackOnRestart()
     {
-        Assert.All(InLevel<CoinsGroup>(), g => Assert.Contains(g.transform.Cast<Transform>().Count(c => c.gameObject.activeSelf), new[] { 0, 4, 5 }));
         Transform coin = InLevel<CoinBehavior>().First(c => c.gameObject.activeInHierarchy).transform;
         float restY = coin.localPosition.y;
         scene.Run(1f);
@@ -91,8 +90,15 @@ public class GameTests
         Assert.False(coin.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(gathered.y, coin.localPosition.y);
 
-        scene.gameOver.RestartLevel();
-        Assert.All(InLevel<CoinBehavior>().Where(c => c.gameObject.activeInHierarchy), c => Assert.True(c.GetComponent<SpriteRenderer>().enabled));
+        // Each restart lays the groups out again: 4 or 5 coins, or none.
+        bool back = false;
+        for (int restart = 0; restart < 10; restart++)
+        {
+            scene.gameOver.RestartLevel();
+            Assert.All(InLevel<CoinsGroup>(), g => Assert.Contains(g.transform.Cast<Transform>().Count(c => c.gameObject.activeSelf), new[] { 0, 4, 5 }));
+            back |= coin.gameObject.activeSelf && coin.GetComponent<SpriteRenderer>().enabled;
+        }
+        Assert.True(back);
     }
 
     [Fact]
@@ -219,9 +225,12 @@ public class GameTests
         scene.Run(0.5f);
         Assert.Equal(scene.mainCamera.position.x * 0.5f, scene.clouds.position.x, 3);
 
-        PutPlayer(-60f, 0.5f);
-        scene.Run(0.1f);
-        Assert.Equal(-20f, scene.clouds.position.x - scene.mainCamera.position.x * 0.5f, 2);
+        foreach ((float cameraX, float wrapped) in new[] { (100f, 40f), (-100f, -40f) })
+        {
+            scene.mainCamera.position = new Vector3(cameraX, 1f, -10f);
+            scene.Run(0.1f);
+            Assert.Equal(wrapped, scene.clouds.position.x - scene.mainCamera.position.x * 0.5f, 2);
+        }
     }
 
     [Fact]
