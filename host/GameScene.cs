@@ -126,11 +126,13 @@ public class GameScene
         Box("Platform", start, 4f, -0.5f, 12f, 1f, false);
         Add("Edge", start, 10f);
 
-        // Chunks 6 to 10 long; every other one has its coins at jump height.
+        // Chunks 10 to 14 long; every other one has its coins at jump height. The spikes stand in the
+        // middle, 4 units or more from either end: past where a jump over a gap lands, and far enough
+        // from the next gap for a second jump.
         for (int i = 1; i <= 17; i++)
         {
             Transform chunk = Prefab("Chunks/Easy/Chunk" + i);
-            float length = 6 + i % 5;
+            float length = 10 + i % 5;
             Transform platform = Box("Platform", chunk, length / 2f, -0.5f, length, 1f, false).transform;
             GameObject coinsGroup = Add("Coins", platform, 1.5f - length / 2f, 1f + i % 2 * 0.8f);
             coinsGroup.AddComponent<CoinsGroup>();
@@ -146,7 +148,7 @@ public class GameScene
             spikes.AddComponent<SpikesBehavior>();
             for (int k = 0; k < 4; k++)
             {
-                Box("Spike", spikes.transform, 2.5f - length / 2f + k * (length - 4f) / 3f, 0f, 0.5f, 0.5f, true);
+                Box("Spike", spikes.transform, k * 2f / 3f - 1f, 0f, 0.5f, 0.5f, true);
             }
             Add("Edge", chunk, length);
         }

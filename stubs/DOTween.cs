@@ -79,8 +79,9 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (tweens.Contains(tween) && !tween.Update(deltaTime)) tweens.Remove(tween);
+                if (tween.target != null && !tween.Update(deltaTime)) tween.target = null;
             }
+            tweens.RemoveAll(tween => tween.target == null);
         }
     }
 
@@ -93,6 +94,11 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static int DOKill(this Component target) => DOTween.tweens.RemoveAll(tween => tween.target == target);
+        public static int DOKill(this Component target)
+        {
+            List<Tween> killed = DOTween.tweens.FindAll(tween => tween.target == target);
+            killed.ForEach(tween => tween.target = null);
+            return killed.Count;
+        }
     }
 }
