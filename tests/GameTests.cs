@@ -112,7 +112,7 @@ public class GameTests
         scene.Run(0.1f);
         Assert.Equal(2, Level.ID);
         Assert.Equal(("2", "3"), (scene.leftLevel.text, scene.rightLevel.text));
-        Assert.Equal(new[] { 1, 2, 3 }, Levels.Where(l => l != null).Select(l => l.ID).OrderBy(id => id));
+        Assert.Equal(new[] { 1, 2, 3 }, Levels.Select(l => l.ID).OrderBy(id => id));
         Assert.False(Levels.Single(l => l.ID == 1).gameObject.activeSelf);
         // Held while the next level is prepared, though the player is back at the start.
         Assert.InRange(scene.progress.fillAmount, 0.95f, 1f);
