@@ -64,7 +64,9 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            List<Collider2D> live = Live();
+            // Each live collider with its rigidbody, found once a step.
+            Dictionary<Collider2D, Rigidbody2D> live = new Dictionary<Collider2D, Rigidbody2D>();
+            foreach (Collider2D collider in Live()) live[collider] = collider.attachedRigidbody;
             foreach (Rigidbody2D body in bodies)
             {
                 Collider2D own = body.GetComponent<Collider2D>();
@@ -75,13 +77,12 @@ namespace UnityEngine
             }
 
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Collider2D a in live)
+            foreach ((Collider2D a, Rigidbody2D body) in live)
             {
-                Rigidbody2D body = a.attachedRigidbody;
                 if (body == null) continue;
-                foreach (Collider2D b in live)
+                foreach ((Collider2D b, Rigidbody2D other) in live)
                 {
-                    if ((a.isTrigger || b.isTrigger) && b.attachedRigidbody != body && !now.Contains((b, a)) && Overlap(a.bounds, b.bounds))
+                    if ((a.isTrigger || b.isTrigger) && other != body && !now.Contains((b, a)) && Overlap(a.bounds, b.bounds))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
@@ -97,16 +98,16 @@ namespace UnityEngine
 
         // Moves the body along one axis (0 is x, 1 is y) over the whole step, stopping it at the first
         // face of a solid box on its way.
-        private static void Move(Rigidbody2D body, Collider2D own, List<Collider2D> live, int axis)
+        private static void Move(Rigidbody2D body, Collider2D own, Dictionary<Collider2D, Rigidbody2D> live, int axis)
         {
             int other = 1 - axis;
             float speed = axis == 0 ? body.velocity.x : body.velocity.y;
             float delta = speed * Time.fixedDeltaTime;
             Bounds b = own.bounds;
-            foreach (Collider2D solid in live)
+            foreach ((Collider2D solid, Rigidbody2D solidBody) in live)
             {
                 Bounds s = solid.bounds;
-                if (solid.isTrigger || solid.attachedRigidbody == body || delta == 0f
+                if (solid.isTrigger || solidBody == body || delta == 0f
                     || b.max[other] <= s.min[other] + Skin || b.min[other] >= s.max[other] - Skin) continue;
                 float gap = delta > 0f ? s.min[axis] - b.max[axis] : b.min[axis] - s.max[axis];
                 if (gap >= -Skin && gap < System.Math.Abs(delta))
