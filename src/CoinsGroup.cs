@@ -1,12 +1,18 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
 public class CoinsGroup : MonoBehaviour
 {
     private Vector3 defaultLocation;
+    private readonly List<Vector3> coinLocations = new List<Vector3>();
     private void Awake()
     {
         defaultLocation = transform.localPosition;
+        foreach (Transform child in transform)
+        {
+            coinLocations.Add(child.localPosition);
+        }
         // Hides every coin first; InitializeCoins later shows a random subset.
         InitialPreparation();
 
@@ -57,7 +63,10 @@ public class CoinsGroup : MonoBehaviour
 
             child.gameObject.SetActive(true);
 
-            // Each coin bobs 0.05 units up and back, forever, until a pickup kills the tween.
+            // Each coin bobs 0.05 units up and back from its own place, forever, until a pickup or the
+            // next layout kills the tween.
+            child.DOKill();
+            child.localPosition = coinLocations[i];
             Vector3 newLocation = new Vector3(child.localPosition.x, child.localPosition.y + 0.05f, child.localPosition.z);
             child.DOLocalMove(newLocation, 1f)
                  .SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine).SetDelay(delayTimes[i]);

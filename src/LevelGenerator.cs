@@ -110,7 +110,7 @@ public class LevelGenerator : MonoBehaviour
 
         // Runs once per generated level, so regenerating a level whose ID is a multiple of 15
         // raises the count again.
-        if (levelInfo.ID % 15 == 0)
+        if (levelInfo.ID % 15 == 0 && platformCount < easyChunks.Count)
         {
             platformCount++;
         }

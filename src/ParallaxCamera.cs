@@ -151,7 +151,7 @@ public class ParallaxCamera : MonoBehaviour
 
                 previousBackground = prefabToCreate;
 
-                GameObject tmpBackground = Instantiate(backgroundPrefabs[prefabToCreate], new Vector3(0f, 0f, 0f), new Quaternion(0f, 0f, 0f, 0f),
+                GameObject tmpBackground = Instantiate(backgroundPrefabs[prefabToCreate], new Vector3(0f, 0f, 0f), Quaternion.identity,
                                                     backgrounds[j].pivot);
                 // Each row is 5 units further right, e.g. row 3 on layer 4 sits at 0.6 + 15 =
                 // 15.6.

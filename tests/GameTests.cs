@@ -94,11 +94,15 @@ public class GameTests
         bool back = false;
         for (int restart = 0; restart < 10; restart++)
         {
+            scene.Run(0.5f);
             scene.gameOver.RestartLevel();
             Assert.All(InLevel<CoinsGroup>(), g => Assert.Contains(g.transform.Cast<Transform>().Count(c => c.gameObject.activeSelf), new[] { 0, 4, 5 }));
             back |= coin.gameObject.activeSelf && coin.GetComponent<SpriteRenderer>().enabled;
         }
         Assert.True(back);
+        // Restarts neither stack bob tweens nor move a coin from its place.
+        scene.Run(1f);
+        Assert.All(InLevel<CoinBehavior>(), c => Assert.InRange(c.transform.localPosition.y, -0.001f, 0.051f));
     }
 
     [Fact]
@@ -132,6 +136,9 @@ public class GameTests
         Assert.Equal(6, Level.levelHolder.Count);
         Generator.GenerateLevelOnLoad(16);
         Assert.Equal(6, Level.levelHolder.Count);
+        // The count stops at the 17 chunks there are.
+        for (int id = 30; id <= 225; id += 15) Generator.GenerateLevelOnLoad(id);
+        Assert.Equal(19, Level.levelHolder.Count);
     }
 
     [Fact]

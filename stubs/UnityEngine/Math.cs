@@ -61,6 +61,7 @@ namespace UnityEngine
         }
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
         public Vector3 eulerAngles => new Vector3(
             Degrees(System.MathF.Asin(System.Math.Clamp(2f * (w * x - y * z), -1f, 1f))),
