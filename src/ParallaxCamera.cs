@@ -104,7 +104,7 @@ public class ParallaxCamera : MonoBehaviour
         float[] startPositions = { 0f, 0.1f, 0.2f, 0.4f, 0.6f};
         int[] amountOfPlans = {32, 34, 36, 42, 44};
 
-        float newYValue = 0f;
+        float newXValue = 0f;
 
         // wylosuj index dla startowego
         int previousBackground = Random.Range(2, 4);
@@ -151,11 +151,11 @@ public class ParallaxCamera : MonoBehaviour
 
                 previousBackground = prefabToCreate;
 
-                GameObject tmpBackground = Instantiate(backgroundPrefabs[prefabToCreate], new Vector3(0f, 0f, 0f), Quaternion.identity,
+                GameObject tmpBackground = Instantiate(backgroundPrefabs[prefabToCreate], Vector3.zero, Quaternion.identity,
                                                     backgrounds[j].pivot);
                 // Each row is 5 units further right, e.g. row 3 on layer 4 sits at 0.6 + 15 =
                 // 15.6.
-                tmpBackground.transform.localPosition = new Vector3(startPositions[j] + newYValue, 0f, 0f);
+                tmpBackground.transform.localPosition = new Vector3(startPositions[j] + newXValue, 0f, 0f);
                 tmpBackground.GetComponent<MeshRenderer>().sharedMaterial = backgrounds[j].material;
                 // Layer 9 is set on every piece so they render or collide as that layer.
                 tmpBackground.layer = 9;
@@ -166,7 +166,7 @@ public class ParallaxCamera : MonoBehaviour
                     k = 0;
                 }
             }
-            newYValue += 5f;
+            newXValue += 5f;
         }
 
         foreach(BackgroundParallax b in backgrounds)
