@@ -59,7 +59,6 @@ public class FallingStar : MonoBehaviour
 
     private float RandomStarTimeRange()
     {
-        float val = Random.Range(minRange, maxRange);
-        return val;
+        return Random.Range(minRange, maxRange);
     }
 }
