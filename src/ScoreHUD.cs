@@ -29,7 +29,7 @@ public class ScoreHUD : Window
     {
         leftLevelText.text = level.ToString();
         // The right label shows the next level, for example 5 beside 6.
-        rightLevelText.text = (level += 1).ToString();
+        rightLevelText.text = (level + 1).ToString();
     }
 
     public void SetTextColor(Color color)
